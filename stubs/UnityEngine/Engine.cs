@@ -22,6 +22,10 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
+        static readonly List<Component> pending = new List<Component>();
+        static readonly List<Collider2D> colliderList = new List<Collider2D>();
+        static readonly string[] phases = { "FixedUpdate", "Update", "LateUpdate" };
+        static readonly Dictionary<string, List<Component>> receivers = phases.ToDictionary(p => p, p => new List<Component>());
         internal static readonly List<GameObject> destroyQueue = new List<GameObject>();
         internal static readonly List<Timed> invokes = new List<Timed>();
         static readonly List<Routine> routines = new List<Routine>();
@@ -44,8 +48,8 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer and pressed key, as a new start of the program does.</summary>
         public static void Reset()
         {
-            roots.Clear(); components.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear();
-            tweens.Clear(); scenes.Clear(); touching.Clear(); keysDown.Clear();
+            Clear();
+            destroyQueue.Clear(); scenes.Clear(); keysDown.Clear();
             axes = Vector2.zero; sceneToLoad = null; Quitted = false; frame = 0; time = 0;
             PlayerPrefs.Reset();
         }
@@ -69,16 +73,29 @@ namespace UnityEngine
         public static void LoadScene(string name)
         {
             foreach (var go in AllObjects().ToArray()) Kill(go);
-            roots.Clear(); components.Clear(); routines.Clear(); invokes.Clear(); tweens.Clear(); touching.Clear();
+            Clear();
             building = true;
             try { scenes[name](); }
             finally { building = false; }
             foreach (var c in components.ToArray()) Wake(c);
         }
 
+        static void Clear()
+        {
+            roots.Clear(); components.Clear(); pending.Clear(); routines.Clear(); invokes.Clear(); tweens.Clear(); touching.Clear(); colliderList.Clear();
+            foreach (var list in receivers.Values) list.Clear();
+        }
+
         internal static void RequestScene(string name) => sceneToLoad = name;
 
-        internal static void Register(Component c) => components.Add(c);
+        internal static void Register(Component c)
+        {
+            components.Add(c);
+            pending.Add(c);
+            if (c is Collider2D col) colliderList.Add(col);
+            foreach (var p in phases)
+                if (Message(c.GetType(), p) != null) receivers[p].Add(c);
+        }
 
         internal static MethodInfo Message(Type t, string name)
         {
@@ -154,15 +171,15 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (var c in components.ToArray())
+            foreach (var c in receivers[message].ToArray())
                 if (c.started && Live(c)) Send(c, message);
         }
 
         /// <summary>One frame of the player loop.</summary>
         public static void Frame()
         {
-            foreach (var c in components.ToArray())
-                if (!c.started && c.awoken && Live(c)) { c.started = true; Send(c, "Start"); }
+            foreach (var c in pending.ToArray())
+                if (!c.started && c.awoken && Live(c)) { c.started = true; pending.Remove(c); Send(c, "Start"); }
             Each("FixedUpdate");
             Triggers();
             Each("Update");
@@ -182,13 +199,20 @@ namespace UnityEngine
 
             frame++;
             time = frame * (double)FrameTime;
+            bool destroyed = destroyQueue.Count > 0;
             foreach (var go in destroyQueue.ToArray())
             {
                 if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform); else roots.Remove(go);
                 Kill(go);
             }
             destroyQueue.Clear();
-            components.RemoveAll(c => c.destroyed);
+            if (destroyed)
+            {
+                components.RemoveAll(c => c.destroyed);
+                pending.RemoveAll(c => c.destroyed);
+                colliderList.RemoveAll(c => c.destroyed);
+                foreach (var list in receivers.Values) list.RemoveAll(c => c.destroyed);
+            }
             keysDown.Clear();
             if (sceneToLoad != null)
             {
@@ -200,7 +224,7 @@ namespace UnityEngine
 
         static void Triggers()
         {
-            var colliders = components.OfType<Collider2D>().Where(Live).ToArray();
+            var colliders = colliderList.Where(Live).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
