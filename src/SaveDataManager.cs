@@ -217,7 +217,9 @@ public class SaveDataManager : MonoBehaviour
             data.LUK = PlayerPrefs.GetInt($"{data.FairyType}_LUK", 0);
             data.slotCount = PlayerPrefs.GetInt($"{data.FairyType}_slotCount", 0);
 
-            // Entries are appended with Add. The saved slotCount decides how many.
+            // The asset keeps its list across scene loads, so it is emptied before the saved
+            // slotCount entries are added.
+            data.FindItems.Clear();
             for(int i = 0; i < data.slotCount; i++)
             {
                 data.FindItems.Add(new Tuple<int, int>(

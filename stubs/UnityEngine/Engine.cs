@@ -198,7 +198,7 @@ namespace UnityEngine
             Each("LateUpdate");
 
             frame++;
-            time = frame * (double)FrameTime;
+            time = frame * 0.02;
             bool destroyed = destroyQueue.Count > 0;
             foreach (var go in destroyQueue.ToArray())
             {
