@@ -42,7 +42,9 @@ public class Host
                 else Say("없는 키: " + arg);
                 break;
             case "click":
-                Button button = Find(arg)?.GetComponent<Button>();
+                GameObject clicked = Find(arg);
+                Button button = clicked?.GetComponent<Button>();
+                if (clicked == null) break;
                 if (button == null) Say("누를 버튼이 없습니다: " + arg);
                 else if (!button.interactable) Say("누를 수 없는 버튼입니다: " + arg);
                 else button.onClick.Invoke();
