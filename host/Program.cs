@@ -21,7 +21,15 @@ public static class Program
         string line;
         while (!host.Quitted && (line = Console.ReadLine()) != null)
         {
-            host.Run(line);
+            try
+            {
+                host.Run(line);
+            }
+            catch (Exception e)
+            {
+                // 엔진처럼 오류를 알리고 게임은 계속된다.
+                Console.WriteLine("[error] " + (e.InnerException ?? e).Message);
+            }
         }
         if (!host.Quitted) Application.Quit();
     }

@@ -17,8 +17,8 @@ namespace UnityEngine
         /// <summary>Where Debug.Log and the sound lines go.</summary>
         public static TextWriter Out = Console.Out;
         public static bool Quitted { get; private set; }
-        public static long frame;
-        public static double time;
+        internal static long frame;
+        internal static double time;
 
         internal static readonly List<GameObject> roots = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
