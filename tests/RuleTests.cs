@@ -171,10 +171,16 @@ public class RuleTests
     }
 
     [Fact]
-    public void Nanna_takes_20000_gold_and_Njord_wants_50000()
+    public void Nanna_wants_and_takes_20000_gold_and_Njord_wants_50000()
     {
         using var p = new Play().Game();
+        GameManager.instance.PayGold(90000);
         p.Walk(-1, 0);
+        p.Talk();
+        p.Do("click Canvas/DialogueBox/YesButton", "wait 0.3");
+        Assert.Equal("골드가 부족하잖아? 2만 골드를 가지고 와.", p.Text("Canvas/DialogueBox/DialogueText"));
+        p.Do("talk");
+        GameManager.instance.GetGold(90000);
         p.Talk();
         p.Do("click Canvas/DialogueBox/YesButton", "wait 0.3", "talk");
         Assert.Equal(80000, GameManager.instance.gold);
@@ -188,6 +194,12 @@ public class RuleTests
         p.Do("click Canvas/DialogueBox/YesButton", "wait 0.3");
         Assert.Equal("5만 골드도 없는 자는 믿을 수 없다.", p.Text("Canvas/DialogueBox/DialogueText"));
         Assert.True(p.Fairy(2).Locked);
+        p.Do("talk");
+        GameManager.instance.GetGold(10000);
+        p.Talk();
+        p.Do("click Canvas/DialogueBox/YesButton", "wait 0.3");
+        Assert.False(p.Fairy(2).Locked);
+        Assert.Equal(50000, GameManager.instance.gold);
     }
 
     [Fact]
