@@ -106,7 +106,7 @@ namespace UnityEngine
             return messages[(t, name)] = m;
         }
 
-        static void Send(Component c, string name, object arg = null)
+        internal static void Send(Component c, string name, object arg = null)
         {
             var m = Message(c.GetType(), name);
             if (m != null) m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);

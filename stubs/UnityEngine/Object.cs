@@ -102,11 +102,7 @@ namespace UnityEngine
         /// <summary>Calls the named method on every script of this object, with the value if it takes one.</summary>
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (var c in components.ToArray())
-            {
-                var m = Engine.Message(c.GetType(), methodName);
-                if (m != null) m.Invoke(c, m.GetParameters().Length == 1 ? new[] { value } : null);
-            }
+            foreach (var c in components.ToArray()) Engine.Send(c, methodName, value);
         }
 
         /// <summary>An active object by name, or by its path from the scene root ("a/b").</summary>
