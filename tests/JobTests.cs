@@ -140,9 +140,7 @@ public class JobTests
     public void Inventory_packs_owned_items_and_moves_swaps_and_shows_details()
     {
         using var p = new Play().Game();
-        p.Item(0).ItemCount = 2;
-        p.Item(10).ItemCount = 1;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(0, 2, 10, 1);
         p.Do("click CubeButton");
         ItemSlot Slot(int i) => GameObject.Find("Canvas/ItemInvenUI/Inventory/Slot" + i).GetComponent<ItemSlot>();
         Assert.Same(p.Item(0), Slot(0).item);
@@ -171,8 +169,7 @@ public class JobTests
     {
         using var p = new Play().Game();
         FairyManager.instance.UnlockFairys(0);
-        p.Item(1).ItemCount = 3;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(1, 3);
         p.Do("click CubeButton", "click Canvas/CubeUI/SelectElementView/FriggButton", "click Canvas/CubeUI/CubeView/NormalButton");
         Assert.Equal("프리그의 결의", p.Text("Canvas/CubeUI/CubeView/Title"));
         Assert.Equal("0 / 3", p.Text("Canvas/CubeUI/CubeView/CubeSlots/Slot1/Count"));
@@ -223,8 +220,7 @@ public class JobTests
     public void Santa_shop_sells_the_picked_count_for_gold()
     {
         using var p = new Play().Game();
-        p.Item(20).ItemCount = 5;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(20, 5);
         p.Do("click SantaButton", "click Canvas/ItemInvenUI/Inventory/Slot0", "click Canvas/SantaShopUI/SantaSlot");
         Assert.Equal("보유 수량 : 5개", p.Text("Canvas/SantaShopUI/SantaSlot/TotalText"));
         p.Do("click Canvas/SantaShopUI/UpButton10", "click Canvas/SantaShopUI/DownButton1");

@@ -52,6 +52,14 @@ public sealed class Play : IDisposable
 
     public ItemData Item(int id) => host.assets.items[id];
 
+    /// <summary>Gives the player items, then lays the inventory out again as the game does after a change.</summary>
+    public void Own(int id, int count, int otherId = -1, int otherCount = 0)
+    {
+        Item(id).ItemCount = count;
+        if (otherId >= 0) Item(otherId).ItemCount = otherCount;
+        ItemInventoryManager.instance.InitInventory();
+    }
+
     public FairyData Fairy(int n) => host.assets.fairies[n];
 
     public string Text(string path) => GameObject.Find(path).GetComponent<UnityEngine.UI.Text>().text;

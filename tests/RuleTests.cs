@@ -77,8 +77,7 @@ public class RuleTests
         p.Do("key Escape");
 
         FairyManager.instance.UnlockFairys(0);
-        p.Item(2).ItemCount = 1;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(2, 1);
         p.Do("click CubeButton", "click Canvas/CubeUI/SelectElementView/FriggButton");
         p.Do("click Canvas/ItemInvenUI/Inventory/Slot0", "click Canvas/CubeUI/CubeView/CubeSlots/Slot0");
         Assert.Equal((1, 0), (p.Item(2).ItemCount, p.Item(0).currentPieceCount));
@@ -120,8 +119,7 @@ public class RuleTests
     public void Inventory_clicks_on_an_empty_slot_or_back_on_the_source_change_nothing()
     {
         using var p = new Play().Game();
-        p.Item(3).ItemCount = 1;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(3, 1);
         p.Do("click CubeButton", "click Canvas/ItemInvenUI/Inventory/Slot4");
         Assert.False(ItemInventoryManager.instance.IsDragging());
         p.Do("click Canvas/ItemInvenUI/Inventory/Slot0", "click Canvas/ItemInvenUI/Inventory/Slot0");
@@ -133,8 +131,7 @@ public class RuleTests
     public void Santa_count_stays_between_one_and_the_owned_amount_and_reopening_clears_it()
     {
         using var p = new Play().Game();
-        p.Item(30).ItemCount = 12;
-        ItemInventoryManager.instance.InitInventory();
+        p.Own(30, 12);
         p.Do("click SantaButton", "click Canvas/ItemInvenUI/Inventory/Slot0", "click Canvas/SantaShopUI/SantaSlot");
         string Count() => p.Text("Canvas/SantaShopUI/SantaSlot/CountText");
         p.Do("click Canvas/SantaShopUI/UpButtonAll", "click Canvas/SantaShopUI/UpButton1");
