@@ -257,8 +257,6 @@ public class BlessingManager : MonoBehaviour
                         this.InfoText.text = "골드가 부족합니다!";
                         return;
                     }
-                    // The bar is updated but the level and cost texts are not, so they keep their
-                    // old values until SetLevelUpText is called again.
                     AudioManager.instance.PlaySfx(AudioManager.Sfx.LevelUp);
                     GameManager.instance.PayGold(fss.CostSTR(this.currentFairyData.STR));
                     this.currentFairyData.STR++;
@@ -332,6 +330,8 @@ public class BlessingManager : MonoBehaviour
                 }
                 break;
         }
+        // 레벨업 후 새 레벨과 비용을 다시 표시
+        SetLevelUpText(num);
     }
     #endregion
 }

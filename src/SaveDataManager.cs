@@ -64,11 +64,19 @@ public class SaveDataManager : MonoBehaviour
     }
     public void LoadData()
     {
-        // On first run nothing is saved, so items are reset, the three fairies are locked and the
-        // player is held until a mode is picked.
+        // On first run nothing is saved, so items are reset, the three fairies are locked at level
+        // 0 with nothing found and the player is held until a mode is picked.
         if (PlayerPrefs.GetInt("SaveData", 0) == 0)
         {
             ItemManager.instance.ResetItemCount();
+
+            // The assets keep their stats and finds across scene loads, so a deleted save clears
+            // them.
+            foreach (FairyData data in FairyManager.instance.fairyDatas)
+            {
+                data.STR = data.DEX = data.INT = data.LUK = 0;
+                data.FindItems.Clear();
+            }
 
             FairyManager.instance.fairyDatas[0].Locked = true;
             FairyManager.instance.fairyDatas[1].Locked = true;
@@ -128,15 +136,15 @@ public class SaveDataManager : MonoBehaviour
     {
         foreach(FairyData data in BlessingManager.instance.fairyData)
         {
-            // Locked is written for every fairy. The stats below are written only for unlocked
-            // ones.
+            // Locked and the stats are written for every fairy, so blessings bought while it is
+            // locked are kept. The slots below are written only for unlocked ones.
             PlayerPrefs.SetInt($"{data.FairyType}_Locked", data.Locked ? 1 : 0);
-            if (data.Locked) continue;
-
             PlayerPrefs.SetInt($"{data.FairyType}_STR", data.STR);
             PlayerPrefs.SetInt($"{data.FairyType}_DEX", data.DEX);
             PlayerPrefs.SetInt($"{data.FairyType}_INT", data.INT);
             PlayerPrefs.SetInt($"{data.FairyType}_LUK", data.LUK);
+            if (data.Locked) continue;
+
             PlayerPrefs.SetInt($"{data.FairyType}_slotCount", data.slotCount);
 
             // Only the first slotCount FindItems entries are written. slotCount is saved above so
@@ -208,13 +216,13 @@ public class SaveDataManager : MonoBehaviour
         {
             // A missing key defaults to 1, so a fairy that was never saved stays locked.
             data.Locked = PlayerPrefs.GetInt($"{data.FairyType}_Locked", 1) == 1;
-            if (data.Locked) continue;
-
-            FairyManager.instance.FairyBtnUnlock((int)data.FairyType);
             data.STR = PlayerPrefs.GetInt($"{data.FairyType}_STR", 0);
             data.DEX = PlayerPrefs.GetInt($"{data.FairyType}_DEX", 0);
             data.INT = PlayerPrefs.GetInt($"{data.FairyType}_INT", 0);
             data.LUK = PlayerPrefs.GetInt($"{data.FairyType}_LUK", 0);
+            if (data.Locked) continue;
+
+            FairyManager.instance.FairyBtnUnlock((int)data.FairyType);
             data.slotCount = PlayerPrefs.GetInt($"{data.FairyType}_slotCount", 0);
 
             // The asset keeps its list across scene loads, so it is emptied before the saved

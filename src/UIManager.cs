@@ -144,6 +144,7 @@ public class UIManager : MonoBehaviour
             OffItemDetail();
             GameManager.instance.StopPlayer = false;
             GameManager.instance.StopTalk = false;
+            if(CurrentUI == CubeUI) CurrentUI = null;
         }
         else
         {
@@ -168,6 +169,7 @@ public class UIManager : MonoBehaviour
             FairyFarmingUI.SetActive(false);
             DialogueManager.instance.EndTalk();
             OffItemDetail();
+            if(CurrentUI == FairyFarmingUI) CurrentUI = null;
         }
         else
         {
@@ -181,15 +183,14 @@ public class UIManager : MonoBehaviour
     {
         AudioManager.instance.PlaySfx(AudioManager.Sfx.Click);
         OnEtc();
-        // The flags are flipped, not set, so they match the panel only if both were false when it
-        // opened.
-        GameManager.instance.StopPlayer = !GameManager.instance.StopPlayer;
-        GameManager.instance.StopTalk = !GameManager.instance.StopTalk;
 
         BlessingUI.SetActive(!BlessingUI.activeSelf);
+        // The flags follow the panel: set while it is open, cleared when it closes.
+        GameManager.instance.StopPlayer = BlessingUI.activeSelf;
+        GameManager.instance.StopTalk = BlessingUI.activeSelf;
         BlessingManager.instance.InitSetting();
-        // This is also set on close; ESC then clears it.
-        CurrentUI = BlessingUI;
+        if(BlessingUI.activeSelf) CurrentUI = BlessingUI;
+        else if(CurrentUI == BlessingUI) CurrentUI = null;
     }
     public void OnRandomShopUI()
     {
@@ -200,6 +201,7 @@ public class UIManager : MonoBehaviour
             RandomShopUI.SetActive(false);
             OffItemDetail();
             DialogueManager.instance.EndTalk();
+            if(CurrentUI == RandomShopUI) CurrentUI = null;
         }
         else
         {
@@ -218,6 +220,7 @@ public class UIManager : MonoBehaviour
             OffItemDetail();
             GameManager.instance.StopPlayer = false;
             GameManager.instance.StopTalk = false;
+            if(CurrentUI == SantaShopUI) CurrentUI = null;
         }
         else
         {

@@ -16,6 +16,12 @@ public class JobTests
         Assert.False(p.Shown("Managers"));
         p.Do("wait 1.5");
         Assert.True(p.Shown("Managers"));
+        p.Do("click Canvas/SpeedModeUI/NormalButton");
+        p.Fairy(1).DEX = 3;
+        p.Fairy(1).FindItems.Add(Tuple.Create(0, 1));
+        p.Do("key Escape", "click Canvas/SettingUI/TitleButton", "wait 0.1", "click DeleteButton", "click StartButton", "wait 0.1");
+        Assert.Equal(0, p.Fairy(1).DEX);
+        Assert.Empty(p.Fairy(1).FindItems);
         p.Do("click Canvas/SpeedModeUI/NormalButton", "quit");
 
         p.Restart();
@@ -69,6 +75,7 @@ public class JobTests
         p.Fairy(0).DEX = 10;
         FairyManager.instance.UnlockFairys(0);
         p.Item(7).ItemCount = 4;
+        p.Fairy(2).STR = 3;
         p.Do("wait 7.2");
         Assert.Equal(1, p.Fairy(0).slotCount);
 
@@ -87,6 +94,7 @@ public class JobTests
         Assert.Equal(4, p.Item(7).ItemCount);
         Assert.False(p.Fairy(0).Locked);
         Assert.Equal(10, p.Fairy(0).DEX);
+        Assert.Equal(3, p.Fairy(2).STR);
         Assert.Equal(new[] { found }, p.Fairy(0).FindItems);
         Assert.Equal(1, GameObject.Find("NPC/Tutorial").GetComponent<npc>().dialogueIndex);
 
@@ -190,7 +198,10 @@ public class JobTests
         Assert.Equal("LV.0  →  LV.1", p.Text("Canvas/BlessingUI/LevelText"));
         Assert.Equal("비용 : 2000G", p.Text("Canvas/BlessingUI/CostText"));
 
-        p.Do("click Canvas/BlessingUI/DEXButton", "exit Canvas/BlessingUI/DEXButton");
+        p.Do("click Canvas/BlessingUI/DEXButton");
+        Assert.Equal("LV.1  →  LV.2", p.Text("Canvas/BlessingUI/LevelText"));
+        Assert.Equal("비용 : 3000G", p.Text("Canvas/BlessingUI/CostText"));
+        p.Do("exit Canvas/BlessingUI/DEXButton");
         Assert.Equal(1, p.Fairy(1).DEX);
         Assert.Equal(98000, GameManager.instance.gold);
         Assert.Equal(60f, GameObject.Find("Canvas/BlessingUI/DEXBar").GetComponent<RectTransform>().sizeDelta.x);
@@ -318,6 +329,15 @@ public class JobTests
         p.Do("key Escape", "key F2");
         Assert.False(UIManager.instance.BlessingUI.activeSelf);
         Assert.Same(p.Fairy(1), FairyBoxManager.instance.fairyData);
+
+        p.Do("key Escape", "click CubeButton", "click CubeButton", "key Escape");
+        Assert.False(UIManager.instance.CubeUI.activeSelf);
+        Assert.True(UIManager.instance.SettingUI.activeSelf);
+        p.Do("key Escape", "click CubeButton", "click BlessingButton", "click CubeButton", "click BlessingButton");
+        Assert.False(GameManager.instance.StopPlayer);
+        p.Do("key Escape");
+        Assert.False(UIManager.instance.BlessingUI.activeSelf);
+        Assert.True(UIManager.instance.SettingUI.activeSelf);
     }
 
     [Fact]
