@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of DESIGN.md, driven through host/ as a player would.</summary>
+/// <summary>One test for each of the game's jobs, driven through host/ as a player would.</summary>
 public class JobTests
 {
     [Fact]

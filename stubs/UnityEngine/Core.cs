@@ -97,8 +97,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width = 1920, height = 1080;
-        public static void SetResolution(int w, int h, bool fullscreen) { width = w; height = h; }
+        public static int height = 1080;
+        public static void SetResolution(int w, int h, bool fullscreen) { height = h; }
     }
 
     public static class Random

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine core): objects, components and the scene hierarchy.
-// Only the members that the game's scripts and the host call; behaviour as DESIGN.md describes.
+// Only the members that the game's scripts and the host call, each doing its work as the engine does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -124,13 +124,11 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
 
         internal bool awoken, enabledNow, started;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public bool CompareTag(string t) => gameObject.tag == t;
     }
