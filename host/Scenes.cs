@@ -125,7 +125,7 @@ public class Scenes
         ElementButton(select, "FriggButton", FairyTypes.Frigg, cube.FriggView);
         ElementButton(select, "NannaButton", FairyTypes.Nanna, cube.NannaView);
         ElementButton(select, "NjordButton", FairyTypes.Njord, cube.NjordView);
-        cube.cubeViewUi = Obj("CubeView", cubeUI.transform);
+        cube.cubeViewUi = Obj("CubeView", cubeUI.transform, false); // 큐브를 열 때처럼 숨겨진 채로 시작
         Transform view = cube.cubeViewUi.transform;
         cube.elementText = Txt(view, "Title");
         cube.elementText.gameObject.AddComponent<Outline>();

@@ -62,8 +62,8 @@ public class CubeManager : MonoBehaviour
     private void Awake()
     {
         // Slots are gathered from cubeSlots' children in hierarchy order, which fixes the order
-        // items appear in.
-        this.cubeSlot = cubeSlots.GetComponentsInChildren<CubeSlot>();
+        // items appear in; inactive ones count too, since the view may start hidden.
+        this.cubeSlot = cubeSlots.GetComponentsInChildren<CubeSlot>(true);
     }
 
     #region Set Cube Views
@@ -75,11 +75,12 @@ public class CubeManager : MonoBehaviour
         this.elementText.GetComponents<Outline>()[0].effectColor = new Color(132 / 255f, 109 / 255f, 67 / 255f);
         this.elementText.GetComponents<Outline>()[1].effectColor = new Color(132 / 255f, 109 / 255f, 67 / 255f);
         this.elementImage.sprite = elementSprites[0];
-        SetSlotType(FairyTypes.Frigg);
         
-        // The slots are filled before the view is shown, so they never appear empty for a frame.
+        // The view is shown before its slots are filled, so slots that started hidden have run
+        // Awake.
         if(!this.cubeViewUi.activeSelf)
             this.cubeViewUi.SetActive(true);
+        SetSlotType(FairyTypes.Frigg);
     }
 
     public void NannaView()
@@ -88,10 +89,10 @@ public class CubeManager : MonoBehaviour
         this.elementText.GetComponents<Outline>()[0].effectColor = new Color(91 / 255f, 127 / 255f, 70 / 255f);
         this.elementText.GetComponents<Outline>()[1].effectColor = new Color(91 / 255f, 127 / 255f, 70 / 255f);
         this.elementImage.sprite = elementSprites[1];
-        SetSlotType(FairyTypes.Nanna);
 
         if(!this.cubeViewUi.activeSelf)
             this.cubeViewUi.SetActive(true);
+        SetSlotType(FairyTypes.Nanna);
     }
 
     public void NjordView()
@@ -100,10 +101,10 @@ public class CubeManager : MonoBehaviour
         this.elementText.GetComponents<Outline>()[0].effectColor = new Color(54 / 255f, 76 / 255f, 141 / 255f);
         this.elementText.GetComponents<Outline>()[1].effectColor = new Color(54 / 255f, 76 / 255f, 141 / 255f);
         this.elementImage.sprite = elementSprites[2];
-        SetSlotType(FairyTypes.Njord);
 
         if(!this.cubeViewUi.activeSelf)
             this.cubeViewUi.SetActive(true);
+        SetSlotType(FairyTypes.Njord);
     }
 
     public void NormalView()

@@ -85,17 +85,17 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var found = new List<T>();
-            Collect(this, found);
+            Collect(this, found, includeInactive);
             return found.ToArray();
         }
-        static void Collect<T>(GameObject go, List<T> found)
+        static void Collect<T>(GameObject go, List<T> found, bool includeInactive)
         {
-            if (!go.activeInHierarchy) return;
+            if (!includeInactive && !go.activeInHierarchy) return;
             found.AddRange(go.components.OfType<T>());
-            foreach (var child in go.transform.children) Collect(child.gameObject, found);
+            foreach (var child in go.transform.children) Collect(child.gameObject, found, includeInactive);
         }
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
@@ -140,6 +140,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Timed(this, methodName, Engine.time + time));
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
