@@ -15,12 +15,14 @@ public class FairyFarming : MonoBehaviour
     public float savedTime;             // 저장된 시간
     private System.Collections.Generic.List<float> probabilityINT;       // 아이템 등급 확률
     private System.Collections.Generic.List<float> probabilityLUK;       // 아이템 갯수 확률
+    private Coroutine farmingRoutine;   // 진행 중인 파밍 코루틴
 
     private void Awake()
     {
-        // ScriptableObject data outlives a play session in the editor, so the slot count starts
-        // from zero on every load.
+        // ScriptableObject data outlives a play session in the editor, so the slot count and the
+        // found items start empty on every load.
         fairyData.slotCount = 0;
+        fairyData.FindItems.Clear();
     }
 
     private void Start()
@@ -82,7 +84,7 @@ public class FairyFarming : MonoBehaviour
         }
 
         isFarming = true;
-        StartCoroutine(FindItems());
+        farmingRoutine = StartCoroutine(FindItems());
     }
 
     /// <summary>
@@ -90,7 +92,9 @@ public class FairyFarming : MonoBehaviour
     /// </summary>
     public void StopFarming()
     {
+        // The countdown stops at once, so a later StartFarming resumes it in one coroutine only.
         isFarming = false;
+        if (farmingRoutine != null) StopCoroutine(farmingRoutine);
     }
 
     /// <summary>

@@ -43,7 +43,7 @@ namespace UnityEngine
             public MonoBehaviour owner; public string method; public double due;
             public Timed(MonoBehaviour owner, string method, double due) { this.owner = owner; this.method = method; this.due = due; }
         }
-        class Routine { public MonoBehaviour owner; public IEnumerator it; public long frame; public double due; }
+        class Routine : Coroutine { public MonoBehaviour owner; public IEnumerator it; public long frame; public double due; }
 
         /// <summary>Forgets every object, timer and pressed key, as a new start of the program does.</summary>
         public static void Reset()
@@ -156,8 +156,10 @@ namespace UnityEngine
         {
             var r = new Routine { owner = owner, it = it };
             if (Step(r)) routines.Add(r);
-            return new Coroutine();
+            return r;
         }
+
+        internal static void StopCoroutine(Coroutine routine) => routines.Remove((Routine)routine);
 
         static bool Step(Routine r)
         {
