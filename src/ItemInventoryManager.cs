@@ -62,14 +62,11 @@ public class ItemInventoryManager : MonoBehaviour
         int num = 0;
         foreach (var itemData in ItemManager.instance.itemDatas)
         {
-            ItemSlot slot = inventory.transform.GetChild(num).GetComponent<ItemSlot>();
-            // Every item is written to the current slot, but num only advances for owned items. An
-            // unowned item's data is therefore overwritten by the next item, or cleared by the
-            // loop below.
-            slot.SetSlot(itemData); // ItemMager의 데이터를 받아와서 이걸 비교하여 카운드가 있으면 슬롯에 올려준다
-
+            // Only owned items take a slot; the slots after the last one are cleared below.
             if (itemData.ItemCount != 0)
             {
+                ItemSlot slot = inventory.transform.GetChild(num).GetComponent<ItemSlot>();
+                slot.SetSlot(itemData); // ItemMager의 데이터를 받아와서 이걸 비교하여 카운드가 있으면 슬롯에 올려준다
                 Debug.Log(num + "_" + slot.name + "_" + itemData.ItemName);
                 num++;
                 // 슬롯이 순차적으로 세팅 되어야함
