@@ -43,8 +43,8 @@ public class Host
                 break;
             case "click":
                 GameObject clicked = Find(arg);
-                Button button = clicked?.GetComponent<Button>();
                 if (clicked == null) break;
+                Button button = clicked.GetComponent<Button>();
                 if (button == null) Say("누를 버튼이 없습니다: " + arg);
                 else if (!button.interactable) Say("누를 수 없는 버튼입니다: " + arg);
                 else button.onClick.Invoke();
