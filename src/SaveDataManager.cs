@@ -70,12 +70,11 @@ public class SaveDataManager : MonoBehaviour
         {
             ItemManager.instance.ResetItemCount();
 
-            // The assets keep their stats and finds across scene loads, so a deleted save clears
-            // them.
+            // The assets keep their stats across scene loads, so a deleted save clears them;
+            // FairyFarming's Awake has already emptied the finds.
             foreach (FairyData data in FairyManager.instance.fairyDatas)
             {
                 data.STR = data.DEX = data.INT = data.LUK = 0;
-                data.FindItems.Clear();
             }
 
             FairyManager.instance.fairyDatas[0].Locked = true;
@@ -225,9 +224,7 @@ public class SaveDataManager : MonoBehaviour
             FairyManager.instance.FairyBtnUnlock((int)data.FairyType);
             data.slotCount = PlayerPrefs.GetInt($"{data.FairyType}_slotCount", 0);
 
-            // The asset keeps its list across scene loads, so it is emptied before the saved
-            // slotCount entries are added.
-            data.FindItems.Clear();
+            // FairyFarming's Awake has emptied the list, so it holds only the saved entries.
             for(int i = 0; i < data.slotCount; i++)
             {
                 data.FindItems.Add(new Tuple<int, int>(
