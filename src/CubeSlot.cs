@@ -24,7 +24,7 @@ public class CubeSlot : MonoBehaviour
     {
         // The item image brightness follows progress, so 3 of 10 pieces gives 0.3.
         // requiredPieceCount must be above zero.
-        float percent = (float)item.currentPieceCount / (float)item.requiredPieceCount;
+        float percent = (float)item.currentPieceCount / item.requiredPieceCount;
 
         this.item = item;
         // The background stays at half brightness until the collection completes.

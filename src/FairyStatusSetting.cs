@@ -59,8 +59,7 @@ public class FairyStatusSetting : MonoBehaviour
     /// </summary>
     public int STR(int level)
     {
-        int speed = 5 + level;
-        return speed;
+        return 5 + level;
     }
     
     // 스피드 모드, 노말에 따라 DEX 값 바뀜

@@ -62,8 +62,8 @@ public class ItemSlot : MonoBehaviour
         // 아이템 이미지 표시
         itemImage.sprite = item.ItemSprite;
 
-        // Back-link from the asset to this slot. GetComponent here returns this same component.
-        item.itemSlot = GetComponent<ItemSlot>();   // 아이템 예외처리를 위해 슬롯 연결
+        // Back-link from the asset to this slot.
+        item.itemSlot = this;   // 아이템 예외처리를 위해 슬롯 연결
     }
 
     /// <summary>

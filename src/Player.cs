@@ -58,7 +58,7 @@ public class Player : MonoBehaviour
     {
         if (other.CompareTag("NPC"))
         {
-            GameObject npc = other.transform.gameObject;
+            GameObject npc = other.gameObject;
 
             // Only the most recently entered NPC is kept. Leaving any NPC trigger clears it.
             DialogueManager.instance.currentNPC = npc;

@@ -75,9 +75,7 @@ public class RandomShopManager : MonoBehaviour
 
     public void InfoTextSet(int grade)
     {
-        ItemGrades ig = (ItemGrades)grade;
-        string cost = costs[grade].ToString();
-        infoText.text = ig.ToString() + " 등급이라는 사실만 겨우 알아볼 수 있을 정도로\n사악한 기운으로 뒤덮인 여신의 아이템이다\n정화하려면 " + cost + " 골드가 필요하다\n";
+        infoText.text = ((ItemGrades)grade).ToString() + " 등급이라는 사실만 겨우 알아볼 수 있을 정도로\n사악한 기운으로 뒤덮인 여신의 아이템이다\n정화하려면 " + costs[grade].ToString() + " 골드가 필요하다\n";
     }
 
     public void InfoTextExit()

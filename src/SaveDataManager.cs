@@ -104,10 +104,9 @@ public class SaveDataManager : MonoBehaviour
 
     public void SaveQuitTime()
     {
-        DateTime now = DateTime.Now;
         // The round-trip "o" format keeps full precision and the offset, so DateTime.Parse can
         // read it back.
-        string timeString = now.ToString("o");
+        string timeString = DateTime.Now.ToString("o");
 
         PlayerPrefs.SetString("QuitTime", timeString);
         Debug.Log("저장한 시간 : " + timeString);
