@@ -95,7 +95,7 @@ public class CooldownHUD : MonoBehaviour
         // The pointer triggers are created in code, so none are needed on the object in the
         // editor.
         eventTrigger = gameObject.AddComponent<EventTrigger>();
-        eventTrigger.triggers = new System.Collections.Generic.List<EventTrigger.Entry>();
+        eventTrigger.triggers = new List<EventTrigger.Entry>();
 
         // 마우스 포인터 진입 이벤트
         EventTrigger.Entry entry = new EventTrigger.Entry();

@@ -32,7 +32,7 @@ public class ElementButton : MonoBehaviour
     private void EventTriggerSet()
     {
         eventTrigger = gameObject.AddComponent<EventTrigger>();
-        eventTrigger.triggers = new System.Collections.Generic.List<EventTrigger.Entry>();
+        eventTrigger.triggers = new List<EventTrigger.Entry>();
 
         // 마우스 포인터 진입 이벤트
         EventTrigger.Entry entry = new EventTrigger.Entry();
