@@ -27,7 +27,7 @@ public class QuestList : MonoBehaviour
         dm.SetChoiceButton("신뢰를 보인다", "거절한다"); //선택지 텍스트 이름을 설정
         dm.NoBtnEvent(6); //아니오 선택지시 6번 스크립트로
 
-        // The Yes target depends on the gold held when the dialogue opens. Five hundred million
+        // The Yes target depends on the gold held when the dialogue opens. One hundred million
         // gold goes to script 1, anything less goes to script 5, and No always goes to script 6.
         if (gm.gold >= 100000000) //1억 골드보다 크거나 같다면
         {
@@ -80,11 +80,11 @@ public class QuestList : MonoBehaviour
     public void SetTutoEnding()
     {
         string text;
-        int total = ItemManager.instance.TotalCurrentPieceCount();
-        int total2 = ItemManager.instance.TotalRequiredPieceCount();
+        int totalCurrent = ItemManager.instance.TotalCurrentPieceCount();
+        int totalRequired = ItemManager.instance.TotalRequiredPieceCount();
         // Ending requires exact equality, so an over-collected piece count would skip the
         // completion text.
-        if (total == total2)
+        if (totalCurrent == totalRequired)
         {
             text = "자네.. 큐브를 완성했군, 정말 고맙네.";
             // Dialogue 6, line 1 is rewritten in place, and jumping to index 7 skips the progress
@@ -94,8 +94,8 @@ public class QuestList : MonoBehaviour
             return;
         }
 
-        text = "지금까지 자네는 큐브에 " + total.ToString() + "개의 아이템을 등록했다네,\n "
-        + total2.ToString() + "개 까지 좀만 힘내주게나.";
+        text = "지금까지 자네는 큐브에 " + totalCurrent.ToString() + "개의 아이템을 등록했다네,\n "
+        + totalRequired.ToString() + "개 까지 좀만 힘내주게나.";
         TutoDialog.dialogues[6].texts[1] = text;
     }
 }
